@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class soundControll : MonoBehaviour
+{
+	public void sound_()
+	{
+		AudioListener.pause = false;
+	}
+
+	public void muteSound()
+	{
+		AudioListener.pause = !AudioListener.pause;
+	}
+}
