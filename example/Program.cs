@@ -53,7 +53,6 @@ public static class Program
 		gamePlay.timeType = timeType;
 		gamePlay.arrow = Child(game, "Arrow");
 		GameObject canvas = new GameObject("Canvas");
-		canvas.AddComponent<Canvas>();
 		gamePlay.UI = panels.Select(name => Child(canvas, name)).ToArray();
 		Label(gamePlay.UI[6], "Countdown_txt", "");
 		foreach (string name in new[] { "FPS", "P_txt", "parking_txt", "coin_txt", "Distance_mesh" })
