@@ -186,6 +186,10 @@ public static class Program
 		{
 			Debug.LogException(e.InnerException);
 		}
+		catch (Exception e) when (e is FormatException || e is OverflowException || e is InvalidCastException || e is ArgumentException)
+		{
+			Console.WriteLine(e.Message);
+		}
 		if (loaded)
 		{
 			loaded = false;
@@ -204,7 +208,7 @@ public static class Program
 			Console.WriteLine("GamePlay has no method " + words[1] + ".");
 			return;
 		}
-		object[] arguments = method.GetParameters().Select((p, i) => i + 2 >= words.Length ? (p.HasDefaultValue ? p.DefaultValue : null) : p.ParameterType == typeof(GameObject[]) ? typeof(GamePlay).GetField(words[i + 2]).GetValue(gamePlay) : Convert.ChangeType(words[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+		object[] arguments = method.GetParameters().Select((p, i) => i + 2 >= words.Length ? (p.HasDefaultValue ? p.DefaultValue : null) : p.ParameterType == typeof(GameObject[]) ? (typeof(GamePlay).GetField(words[i + 2]) ?? throw new ArgumentException("GamePlay has no field " + words[i + 2] + ".")).GetValue(gamePlay) : Convert.ChangeType(words[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
 		if (method.Invoke(gamePlay, arguments) is IEnumerator routine)
 		{
 			gamePlay.StartCoroutine(routine);

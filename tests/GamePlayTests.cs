@@ -57,7 +57,7 @@ public class GamePlayTests
 	[Fact]
 	public void PlayStartsTheLevel()
 	{
-		Run("play 1 1");
+		Run("play one 1", "play 1 1");
 		Assert.Equal("G E T", Text("Countdown_txt"));
 		Assert.InRange(timer.timeLeft, 71f, 72f);
 		Run("wait 5.5");
@@ -218,7 +218,7 @@ public class GamePlayTests
 	[Fact]
 	public void DeleteUnusedItemKeepsOne()
 	{
-		Play(1, 2, "click DeleteUnusedItem UI 9");
+		Play(1, 2, "click DeleteUnusedItem Nope 9", "click DeleteUnusedItem UI 9");
 		Assert.Equal("HUD", Panels);
 		Assert.Single(game.UI, p => p);
 	}
