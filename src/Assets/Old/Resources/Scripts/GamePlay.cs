@@ -167,18 +167,18 @@ public class GamePlay : MonoBehaviour
 		Time.timeScale = 1f;
 		sceneLoaded = false;
 		levelDone = 0;
-		levelStatSoundSource = base.gameObject.AddComponent<AudioSource>();
+		levelStatSoundSource = gameObject.AddComponent<AudioSource>();
 		levelStatSoundSource.clip = soundList[2];
 		levelStatSoundSource.loop = false;
 		levelStatSoundSource.Stop();
-		startSoundSource = base.gameObject.AddComponent<AudioSource>();
+		startSoundSource = gameObject.AddComponent<AudioSource>();
 		startSoundSource.clip = soundList[0];
 		startSoundSource.loop = false;
 		startSoundSource.Stop();
 
 		StartCoroutine(Initializ());
-		Screen.sleepTimeout = -1;
-		soundhandler = base.transform.GetComponent<soundControll>();
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+		soundhandler = transform.GetComponent<soundControll>();
 		soundhandler.sound_();
 	}
 
@@ -223,8 +223,8 @@ public class GamePlay : MonoBehaviour
 		carControll.enabled = true;
 		player_controller.enabled = true;
 		player_controller1.enabled = true;
-		base.transform.GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("VolumeLevel");
-		base.transform.GetComponent<AudioSource>().enabled = true;
+		transform.GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("VolumeLevel");
+		transform.GetComponent<AudioSource>().enabled = true;
 		yield return new WaitForSeconds(1.6f);
 		startSoundSource.Play();
 		UI[6].gameObject.transform.GetChild(0).GetComponent<Text>().text = "S E T";
@@ -237,7 +237,7 @@ public class GamePlay : MonoBehaviour
 		yield return new WaitForSeconds(0.85f);
 		for (int a = 0; a < trollyData.levelEnemyList[0][currentlevel - 1]; a++)
 		{
-			parkingArea[a].SetActive(value: true);
+			parkingArea[a].SetActive(true);
 		}
 		yield return new WaitForSeconds(1f);
 		startSoundSource.clip = soundList[1];
@@ -265,7 +265,7 @@ public class GamePlay : MonoBehaviour
 
 	public void updateStatus()
 	{
-		Coin_txt.text = PlayerPrefs.GetInt("Coin") + string.Empty;
+		Coin_txt.text = PlayerPrefs.GetInt("Coin") + "";
 		PText.text = "Life : " + life;
 		parking_txt.text = "P : " + ParkingAreaLeft;
 		Distance_Text.text = "LEVEL : " + currentlevel;
@@ -281,13 +281,13 @@ public class GamePlay : MonoBehaviour
 		}
 		if (num == 0)
 		{
-			tut[1].SetActive(value: true);
-			tut[0].SetActive(value: false);
+			tut[1].SetActive(true);
+			tut[0].SetActive(false);
 		}
 		else
 		{
-			tut[1].SetActive(value: false);
-			tut[0].SetActive(value: true);
+			tut[1].SetActive(false);
+			tut[0].SetActive(true);
 		}
 	}
 
@@ -380,8 +380,8 @@ public class GamePlay : MonoBehaviour
 		healthDecreaseRate = PlayerPrefs.GetInt("HealthDecreaseRate");
 		currentlevel = PlayerPrefs.GetInt("CurrentLevel");
 		Object.Instantiate(levelProps[trollyData.propsPosition[trollyData.levelToLoad[currentlevel - 1] - 1][0]], levelPropsPostion.transform.position, levelPropsPostion.transform.rotation);
-		PlayerVehicle = Object.Instantiate(Players[CarNumber - 1], base.transform.position, base.transform.rotation) as GameObject;
-		base.transform.parent = PlayerVehicle.transform;
+		PlayerVehicle = Object.Instantiate(Players[CarNumber - 1], transform.position, transform.rotation) as GameObject;
+		transform.parent = PlayerVehicle.transform;
 		PlayerPrefs.SetString("carName", PlayerVehicle.name);
 		GameStart = true;
 		ParkingTrigger.PlayerCar = PlayerVehicle;
@@ -403,7 +403,7 @@ public class GamePlay : MonoBehaviour
 				continue;
 			}
 			GameObject gameObject = Object.Instantiate(Enemy_[trollyData.levelEnemyType[currentlevel - 1][b]], _EnemyPosition.transform.GetChild(trollyData.levelPath[trollyData.levelToLoad[currentlevel - 1] - 1][b]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[trollyData.levelToLoad[currentlevel - 1] - 1][b]).transform.rotation) as GameObject;
-			gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 			gameObject.GetComponent<FollowAI>().target = PlayerVehicle.transform;
 			parkingArea[parkingAreaAdded] = gameObject;
 			parkingAreaAdded++;
@@ -437,7 +437,7 @@ public class GamePlay : MonoBehaviour
 	public void loadGameAssets()
 	{
 		timer.currentLevel = currentlevel;
-		float timeLeft = (float)trollyData.levelTimer[CarNumber - 1, trollyData.levelToLoad[currentlevel - 1] - 1] + (float)trollyData.extraTime[CarNumber - 1, trollyData.levelToLoad[currentlevel - 1] - 1] + 2f;
+		float timeLeft = trollyData.levelTimer[CarNumber - 1, trollyData.levelToLoad[currentlevel - 1] - 1] + trollyData.extraTime[CarNumber - 1, trollyData.levelToLoad[currentlevel - 1] - 1] + 2f;
 		if (timeType == TimeType.timeDecrease)
 		{
 			timer.timeLeft = (int)timeLeft;
@@ -448,7 +448,7 @@ public class GamePlay : MonoBehaviour
 		}
 		life = 100;
 		fps = GameObject.Find("FPS").GetComponent<Text>();
-		fps.gameObject.SetActive(value: true);
+		fps.gameObject.SetActive(true);
 		PText = GameObject.Find("P_txt").GetComponent<Text>();
 		PText.enabled = false;
 		parking_txt = GameObject.Find("parking_txt").GetComponent<Text>();
@@ -491,7 +491,7 @@ public class GamePlay : MonoBehaviour
 			Debug.Log(ParkingAreaLeft);
 			if (ParkingAreaLeft > 0)
 			{
-				parkingArea[totalParked].SetActive(value: true);
+				parkingArea[totalParked].SetActive(true);
 			}
 			else
 			{
@@ -525,7 +525,7 @@ public class GamePlay : MonoBehaviour
 		}
 		life = _life;
 		updateStatus();
-		if ((float)life < 20f)
+		if (life < 20)
 		{
 		}
 		if (life <= 0 && GameStart && Advertisement.IsReady("rewardedVideo"))
@@ -650,15 +650,15 @@ public class GamePlay : MonoBehaviour
 	{
 		for (int i = 0; i < UI.Length; i++)
 		{
-			if ((bool)UI[i])
+			if (UI[i])
 			{
-				UI[i].SetActive(value: false);
+				UI[i].SetActive(false);
 			}
 			for (int j = 0; j < obj.Length; j++)
 			{
 				if (obj[j] == i)
 				{
-					UI[i].SetActive(value: true);
+					UI[i].SetActive(true);
 				}
 			}
 		}
@@ -765,7 +765,7 @@ public class GamePlay : MonoBehaviour
 		}
 		else
 		{
-			tempObj = new int[1];
+			tempObj = new int[1] { 0 };
 			SetActiveItem(tempObj);
 			lastUi = 0;
 		}
@@ -816,7 +816,7 @@ public class GamePlay : MonoBehaviour
 	{
 		Transform tMin = null;
 		float minDist = float.PositiveInfinity;
-		Vector3 currentPos = base.transform.position;
+		Vector3 currentPos = transform.position;
 		GameObject[] array = parkingArea;
 		foreach (GameObject gameObject in array)
 		{
