@@ -274,12 +274,12 @@ public class GamePlay : MonoBehaviour
 
 	public void tutorial()
 	{
-		int num = PlayerPrefs.GetInt("Controller");
+		int controller = PlayerPrefs.GetInt("Controller");
 		if (currentlevel > 1)
 		{
 			return;
 		}
-		if (num == 0)
+		if (controller == 0)
 		{
 			tut[1].SetActive(true);
 			tut[0].SetActive(false);
@@ -402,10 +402,10 @@ public class GamePlay : MonoBehaviour
 				PlayerVehicle.transform.position = _EnemyPosition.transform.GetChild(trollyData.levelPath[trollyData.levelToLoad[currentlevel - 1] - 1][b]).transform.position;
 				continue;
 			}
-			GameObject gameObject = Object.Instantiate(Enemy_[trollyData.levelEnemyType[currentlevel - 1][b]], _EnemyPosition.transform.GetChild(trollyData.levelPath[trollyData.levelToLoad[currentlevel - 1] - 1][b]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[trollyData.levelToLoad[currentlevel - 1] - 1][b]).transform.rotation) as GameObject;
-			gameObject.SetActive(false);
-			gameObject.GetComponent<FollowAI>().target = PlayerVehicle.transform;
-			parkingArea[parkingAreaAdded] = gameObject;
+			GameObject enemy = Object.Instantiate(Enemy_[trollyData.levelEnemyType[currentlevel - 1][b]], _EnemyPosition.transform.GetChild(trollyData.levelPath[trollyData.levelToLoad[currentlevel - 1] - 1][b]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[trollyData.levelToLoad[currentlevel - 1] - 1][b]).transform.rotation) as GameObject;
+			enemy.SetActive(false);
+			enemy.GetComponent<FollowAI>().target = PlayerVehicle.transform;
+			parkingArea[parkingAreaAdded] = enemy;
 			parkingAreaAdded++;
 		}
 	}
@@ -626,8 +626,8 @@ public class GamePlay : MonoBehaviour
 			else if (timeType == TimeType.timeIncrease)
 			{
 				timer.timeLeft += 30f;
-				int num = PlayerPrefs.GetInt("Coin");
-				PlayerPrefs.SetInt("Coin", num - 100);
+				int coin = PlayerPrefs.GetInt("Coin");
+				PlayerPrefs.SetInt("Coin", coin - 100);
 				updateStatus();
 				tempObj = new int[2] { 5, 9 };
 				SetActiveItem(tempObj);
@@ -666,15 +666,14 @@ public class GamePlay : MonoBehaviour
 
 	public void DeleteUnusedItem(GameObject[] obj, int carN)
 	{
-		int num = 0;
-		GameObject[] array = obj;
-		foreach (GameObject gameObject in array)
+		int index = 0;
+		foreach (GameObject item in obj)
 		{
-			if (num != carN)
+			if (index != carN)
 			{
-				Object.Destroy(gameObject);
+				Object.Destroy(item);
 			}
-			num++;
+			index++;
 		}
 	}
 
@@ -743,18 +742,18 @@ public class GamePlay : MonoBehaviour
 		{
 			if (CarNumber == 1)
 			{
-				int num = PlayerPrefs.GetInt("Car1Level");
-				PlayerPrefs.SetInt("Car1Level", num + 1);
+				int car1Level = PlayerPrefs.GetInt("Car1Level");
+				PlayerPrefs.SetInt("Car1Level", car1Level + 1);
 			}
 			else if (CarNumber == 2)
 			{
-				int num2 = PlayerPrefs.GetInt("Car2Level");
-				PlayerPrefs.SetInt("Car2Level", num2 + 1);
+				int car2Level = PlayerPrefs.GetInt("Car2Level");
+				PlayerPrefs.SetInt("Car2Level", car2Level + 1);
 			}
 			else
 			{
-				int num3 = PlayerPrefs.GetInt("LevelCompleted");
-				PlayerPrefs.SetInt("LevelCompleted", num3 + 1);
+				int levelCompleted = PlayerPrefs.GetInt("LevelCompleted");
+				PlayerPrefs.SetInt("LevelCompleted", levelCompleted + 1);
 			}
 		}
 		if (currentlevel == 20)
@@ -817,18 +816,17 @@ public class GamePlay : MonoBehaviour
 		Transform tMin = null;
 		float minDist = float.PositiveInfinity;
 		Vector3 currentPos = transform.position;
-		GameObject[] array = parkingArea;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject enemy in parkingArea)
 		{
-			float num = 0f;
-			if (gameObject != null)
+			float dist = 0f;
+			if (enemy != null)
 			{
-				num = Vector3.Distance(gameObject.transform.position, currentPos);
+				dist = Vector3.Distance(enemy.transform.position, currentPos);
 			}
-			if (num < minDist && gameObject != null)
+			if (dist < minDist && enemy != null)
 			{
-				tMin = gameObject.transform;
-				minDist = num;
+				tMin = enemy.transform;
+				minDist = dist;
 				closestEnemy = tMin;
 			}
 		}
@@ -846,10 +844,10 @@ public class GamePlay : MonoBehaviour
 		{
 			levelscore = totalParked * 1000;
 		}
-		int num = PlayerPrefs.GetInt("TotalScore") + levelscore;
-		Text component = GameObject.Find("score_txt").GetComponent<Text>();
-		component.text = "Score : " + levelscore;
-		PlayerPrefs.SetInt("TotalScore", num);
+		int totalScore = PlayerPrefs.GetInt("TotalScore") + levelscore;
+		Text scoreText = GameObject.Find("score_txt").GetComponent<Text>();
+		scoreText.text = "Score : " + levelscore;
+		PlayerPrefs.SetInt("TotalScore", totalScore);
 		PlayerVehicle.GetComponent<Rigidbody>().drag = 5f;
 		PlayerVehicle.GetComponent<Rigidbody>().isKinematic = true;
 		StartCoroutine(showScore());
